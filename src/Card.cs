@@ -121,8 +121,8 @@ public class Card : MonoBehaviour
 	
 	private void CardHasBeenHit()
 	{
-		// Hold can only be toggled during the GameManager command step.
-		if(GameManager.manager.step != GameManager.STEP.command)
+		// Hold can only be toggled while the player chooses the cards to hold.
+		if(GameManager.manager.step != GameManager.STEP.holdcancel)
 		{
 			return;	
 		}

@@ -73,7 +73,7 @@ namespace TinyXmlParser
 						}
 						else
 						{
-						    tagName = wholeTag.Substring(0, wholeTag.Length - 2);
+						    tagName = wholeTag.Substring(0, wholeTag.Length - 1);
 						    attributes = string.Empty;
 						}
 

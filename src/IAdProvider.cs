@@ -1,0 +1,10 @@
+/// <summary>
+/// An ad network as AdManager drives it.
+/// </summary>
+public interface IAdProvider
+{
+	void DisplayInterstitialAd();
+	void DisplayBannerAd();
+	void HideBannerAd();
+	void CancelInterstitialAd();
+}
