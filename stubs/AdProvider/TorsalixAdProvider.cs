@@ -10,9 +10,11 @@ public class TorsalixAdProvider : MonoBehaviour, IAdProvider
 	/// <summary>The ad shown now, or null (host-facing).</summary>
 	public string shownAd;
 
+	// Only the provider beside the kept AdManager registers; a second copy's AdManager destroys itself.
 	void Start()
 	{
-		AdManager.manager.adProvider_TorsaLix = this;
+		if (GetComponent<AdManager>() == AdManager.manager)
+			AdManager.manager.adProvider_TorsaLix = this;
 	}
 
 	public void DisplayInterstitialAd() { StartCoroutine(FetchAd(AdManager.manager.GetIntersticialAdSpecificServerRequest(), true)); }

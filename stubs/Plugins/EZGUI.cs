@@ -111,7 +111,7 @@ public class UIScrollList : MonoBehaviour
 	void ShowViewableItems()
 	{
 		int viewable = Mathf.Max(1, (int)(viewableArea.x / itemSpacing));
-		int first = Mathf.RoundToInt(scrollPosition * Mathf.Max(0, items.Count - viewable));
+		int first = (int)(scrollPosition * Mathf.Max(0, items.Count - viewable) + 0.5f);
 		for (int i = 0; i < items.Count; i++) items[i].gameObject.SetActive(i >= first && i < first + viewable);
 	}
 }
