@@ -120,7 +120,11 @@ public static class Host
 		{
 			UIButton button = go.GetComponent<UIButton>();
 			Card card = go.GetComponent<Card>();
-			if (card != null) cards.Add(CardFace(card) + (card.holdGO.activeSelf ? " HOLD" : ""));
+			if (card != null)
+			{
+				cards.Add(CardFace(card) + (card.holdGO.activeSelf ? " HOLD" : ""));
+				labels.Add(card.holdGO.GetComponent<SpriteText>());
+			}
 			else if (button != null)
 			{
 				SpriteText label = go.GetComponentInChildren<SpriteText>();
@@ -151,6 +155,8 @@ public static class Host
 		Line(screen, "animations", Engine.SceneObjects().Select(g => g.GetComponent<Animation>()).Where(a => a != null)
 			.SelectMany(a => a.Cast<AnimationState>().Where(s => s.enabled).Select(s => s.name + (a.crossFading ? " (crossfade)" : ""))));
 		Line(screen, "morphs", Engine.SceneObjects().Select(g => g.GetComponent<MegaMorphAnimator>()).Where(m => m != null && m.playing != null).Select(m => m.playing));
+		foreach (CatalogPopup popup in Engine.SceneObjects().Select(g => g.GetComponent<CatalogPopup>()).Where(p => p != null))
+			screen.AppendLine("catalogue popup: " + string.Join(" | ", CatalogManager.manager.catalog.Select(c => c.name)) + (popup.urlGarlezo != "" ? ", Garlezo link " + popup.urlGarlezo : ""));
 		if (GarlezoManager.manager)
 			Line(screen, "garlezo", new[] { GarlezoManager.manager.activateGarlezo ? "active " + GarlezoManager.manager.urlGarlezoFromLogo : GarlezoManager.manager.canDisplayMenuButton ? "menu button" : "" }.Where(s => s != ""));
 		if (Engine.QuitRequested) screen.AppendLine("quit");

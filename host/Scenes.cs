@@ -115,7 +115,9 @@ public static class Scenes
 		GameObject go = Go(name);
 		T screen = Add<T>(go);
 		SpriteText loading = Text("Loading", go.transform, "Loading...", "LOADING", 2);
-		Add<TexteClignote>(loading.gameObject).sprTxt = loading;
+		TexteClignote blink = Add<TexteClignote>(loading.gameObject);
+		blink.sprTxt = loading;
+		blink.speed = 4;
 		UIButton skip = Button("SkipButton", go.transform, screen, "SkipButtonHasBeenHit", "SKIP", "Skip");
 		UIButton buy = Button("BuyButton", go.transform, screen, "BuyButtonHasBeenHit", "BUY", "Buy chips");
 		typeof(T).GetField("sprTxtLoading").SetValue(screen, loading);
@@ -261,6 +263,7 @@ public static class Scenes
 		Button("OptionsButton", main.transform, menu, "OptionsButtonHasBeenHit", "OPTIONS", "Options");
 		Button("InstructionsButton", main.transform, menu, "InstructionsButtonHasBeenHit", "INSTRUCTIONS", "Instructions");
 		menu.sprTxtSpinToWin = Text("SpinToWin", main.transform, "");
+		Button("CatalogButton", main.transform, CatalogManager.manager, "OpenCatalogPopup", null, "Garlezo");
 		main.SetActive(false);
 
 		GameObject more = Go("MoreGamesPanel", panelsGo.transform);
@@ -403,7 +406,7 @@ public static class Scenes
 		cm.buttonBank = Button("BankButton", gui, gm, "BuyChipsButtonHasBeenHit", null, "Bank");
 		cm.buttonBank.transform.localPosition = new Vector3(-5, -4, 0);
 		cm.sprTxtBank = Text("BankValue", cm.buttonBank.transform, "", null, -0.5f);
-		GameObject jeton = Go("Jeton", cm.buttonBank.transform, 2, 2);
+		GameObject jeton = Go("Jeton", gui, 0, 2);
 		Add<MeshRenderer>(jeton);
 		Jeton chip = Add<Jeton>(jeton);
 		chip.materials = new[] { Mat("chip_red"), Mat("chip_blue") };

@@ -99,6 +99,10 @@ public class JobTests
 		Assert.Equal(credits - 1 + 7, CreditsManager.manager.credits);
 		Assert.Contains("\"+7\"", w.Screen);
 		Assert.Contains("Congratulations, you won 7 chips!", w.Screen);
+		w.Run(1.5f);
+		Assert.DoesNotContain("\"+7\"", w.Screen);
+		w.Tap("BankButton");
+		Assert.Contains("Chips1 \"1000 chips\"", w.Screen);
 	}
 
 	[Fact]
@@ -118,6 +122,7 @@ public class JobTests
 		w.Run(1);
 		HandsPanelManager.HANDINPANEL row = HandsPanelManager.manager.listHandsInPanel.Single(r => r.hand == CardsManager.HAND.fiveOfAKind);
 		Assert.True(row.highlightedBackGO.activeSelf);
+		Assert.InRange(row.highlightedBackGO.renderer.material.color.a, 0, 0.5f);
 	}
 
 	[Fact]
@@ -213,8 +218,12 @@ public class JobTests
 			games += "<GAME FriendlyName=\"" + name + "\" UrlPicture=\"$BASE/" + name + ".png\" UrlMarket=\"market://" + name + "\" Description=\"Play " + name + "\"/>";
 		}
 		World.Reply("/catalog.xml", "<GARLEZO>" + games + "</GARLEZO>");
+		World.Reply("/garlezo.xml", "<GARLEZO><ACTIVE>1</ACTIVE><URL>https://garlezo.example/</URL></GARLEZO>");
 		w.Start();
-		w.RunUntil(() => new[] { "cards", "dice", "wheel" }.All(n => File.Exists(Path.Combine(w.dataDir, n + ".png"))));
+		w.RunUntil(() => new[] { "cards", "dice", "wheel" }.All(n => File.Exists(Path.Combine(w.dataDir, n + ".png"))) && GarlezoManager.manager.activateGarlezo);
+		w.Tap("BackButton");
+		w.Tap("CatalogButton");
+		Assert.Contains("catalogue popup: cards | dice | wheel, Garlezo link https://garlezo.example/", w.Screen);
 		Scenes.ServerUrl = "http://127.0.0.1:9";
 		w.Restart();
 		w.RunUntil(() => CatalogManager.manager.canDisplayCatalog && CatalogManager.manager.catalog.All(c => c.texture.width == 3));
@@ -284,6 +293,8 @@ public class JobTests
 		w.RunUntil(() => LoadingScreen.manager);
 		w.RunUntil(() => failures == 1, 30);
 		Assert.Contains(Engine.Shown, s => s.StartsWith("ad: request failed"));
+		w.Tap("BuyButton");
+		Assert.Contains("Chips1 \"1000 chips\"", w.Screen);
 		AdManager.manager.DisplayInterstitialAd(LoadingScreen.manager.GetComponentInChildren<Ad>());
 		Assert.Equal(2, failures);
 	}
@@ -388,8 +399,47 @@ public class JobTests
 		w.Run(0.5f);
 		Assert.Contains("sounds: voice_win", w.Screen);
 		Assert.True(Debug.raysDrawn > 0);
+		Transform ball = GameObject.Find("Ball").transform;
+		Assert.Equal((ball.position - ball.forward * 0.8f - Vector3.forward * 2.2f).x, GameObject.Find("BallCamera").transform.position.x, 3);
 		Assert.Contains("\"Game over\"", w.Screen);
 		w.Tap("GarlezoButton");
 		Assert.Equal("https://garlezo.example/", Engine.OpenedUrls.Last());
+	}
+
+	[Fact]
+	public void Effects_act_where_they_are_placed()
+	{
+		using World w = new World(server: false).Start();
+		Assert.Equal(0, SlidingValues.manager.getSlideValue(0));
+		Assert.InRange(SlidingValues.manager.getSlideValue(1), 0.6f, 0.7f);
+		w.Tap("PlayButton");
+		SpriteText loading = LoadingScreenTutorial.manager.sprTxtLoading;
+		Assert.InRange(loading.color.a, 0.3f, 0.99f);
+		w.RunUntil(() => GameManager.manager);
+		Engine.Frame();
+		GameObject jeton = GameObject.Find("Jeton");
+		Assert.Equal("chip_blue", jeton.renderer.sharedMaterial.name);
+		Vector3 start = jeton.transform.position;
+		for (int i = 0; i < 5; i++) Engine.Frame();
+		Assert.True((jeton.transform.position - new Vector3(-5, -4, -10)).magnitude < (start - new Vector3(-5, -4, -10)).magnitude);
+		Assert.Equal("morph_welcome", GameObject.Find("Face").GetComponent<MegaMorphAnimator>().playing);
+		Transform face = GameObject.Find("Face").transform, camera = GameObject.Find("CameraGUI").transform;
+		Assert.True(Vector3.Dot(face.forward, (camera.position - face.position).normalized) > 0.99f);
+		Assert.Equal(Color.black, GameObject.Find("CardSlot").renderer.material.color);
+		Vector3 welcomeScale = GameObject.Find("Welcome").transform.localScale;
+		Vector3 dealScale = CardsManager.manager.buttonDeal.transform.localScale;
+		w.Run(0.4f);
+		Assert.True(GameObject.Find("Welcome").transform.localScale.x > welcomeScale.x);
+		Assert.NotEqual(dealScale.x, CardsManager.manager.buttonDeal.transform.localScale.x);
+		Assert.NotEqual(1f, CardsManager.manager.buttonBetValue.transform.localScale.x);
+		w.Run(3);
+		Assert.Null(GameObject.Find("Jeton"));
+		Assert.Null(GameObject.Find("Welcome"));
+		GameObject adScreen = LoadingScreen.manager.gameObject;
+		w.Tap("BackButton");
+		w.Tap("MenuButton");
+		w.RunUntil(() => Application.loadedLevel == Scenes.MenuLevel);
+		w.Run(0.1f);
+		Assert.True(adScreen == null);
 	}
 }

@@ -213,7 +213,7 @@ namespace UnityEngine
 				position = p;
 				rotation = r;
 				Vector3 ps = value == null ? Vector3.one : value.lossyScale;
-				localScale = new Vector3(s.x / ps.x, s.y / ps.y, s.z / ps.z);
+				localScale = new Vector3(Divide(s.x, ps.x), Divide(s.y, ps.y), Divide(s.z, ps.z));
 			}
 		}
 
@@ -261,8 +261,11 @@ namespace UnityEngine
 		{
 			if (parentTransform != null) p = parentTransform.InverseTransformPoint(p);
 			Vector3 v = Quaternion.Inverse(localRotation) * (p - localPosition);
-			return new Vector3(v.x / localScale.x, v.y / localScale.y, v.z / localScale.z);
+			return new Vector3(Divide(v.x, localScale.x), Divide(v.y, localScale.y), Divide(v.z, localScale.z));
 		}
+
+		// As Unity does, a zero scale inverts to zero rather than to infinity.
+		static float Divide(float a, float b) { return b == 0 ? 0 : a / b; }
 
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
