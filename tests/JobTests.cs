@@ -130,13 +130,7 @@ public class JobTests
 	{
 		using World w = new World().StartGame();
 		int credits = CreditsManager.manager.credits;
-		w.Tap("DealButton");
-		w.Run(0.5f);
-		World.HoldHand("2h 5h 9h Jh Kh");
-		w.Tap("DealButton");
-		w.Run(1);
-		w.Tap("DoubleButton");
-		Card[] battle = GameObject.Find("BattlePopup").GetComponentsInChildren<Card>();
+		Card[] battle = w.DoubleAFlush();
 		Assert.Equal(new[] { "back", "back", "back", "back" }, battle.Take(4).Select(Host.CardFace));
 		battle[0].logCard.value = Card.CARDVALUE.dame;
 		battle[4].logCard.value = Card.CARDVALUE.sept;

@@ -70,13 +70,7 @@ public class RuleTests
 	{
 		using World w = new World(server: false).StartGame();
 		int credits = CreditsManager.manager.credits;
-		w.Tap("DealButton");
-		w.Run(0.5f);
-		World.HoldHand("2h 5h 9h Jh Kh");
-		w.Tap("DealButton");
-		w.Run(1);
-		w.Tap("DoubleButton");
-		Card[] battle = GameObject.Find("BattlePopup").GetComponentsInChildren<Card>();
+		Card[] battle = w.DoubleAFlush();
 		battle[0].logCard.value = picked;
 		battle[4].logCard.value = Card.CARDVALUE.sept;
 		w.Tap("Card", 1);

@@ -149,6 +149,18 @@ public sealed class World : IDisposable
 		}
 	}
 
+	/// <summary>Deals, wins a flush (gain 7 at bet 1) and doubles it: the battle's cards, the face-up one last.</summary>
+	public Card[] DoubleAFlush()
+	{
+		Tap("DealButton");
+		Run(0.5f);
+		HoldHand("2h 5h 9h Jh Kh");
+		Tap("DealButton");
+		Run(1);
+		Tap("DoubleButton");
+		return GameObject.Find("BattlePopup").GetComponentsInChildren<Card>();
+	}
+
 	public static object Call(object target, string method, params object[] args)
 	{
 		return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
