@@ -113,18 +113,17 @@ public static class Scenes
 	static GameObject LoadingScreenPrefab<T>(string name) where T : MonoBehaviour
 	{
 		GameObject go = Go(name);
-		T screen = Add<T>(go);
+		dynamic screen = Add<T>(go);
 		SpriteText loading = Text("Loading", go.transform, "Loading...", "LOADING", 2);
 		TexteClignote blink = Add<TexteClignote>(loading.gameObject);
 		blink.sprTxt = loading;
 		blink.speed = 4;
 		UIButton skip = Button("SkipButton", go.transform, screen, "SkipButtonHasBeenHit", "SKIP", "Skip");
-		UIButton buy = Button("BuyButton", go.transform, screen, "BuyButtonHasBeenHit", "BUY", "Buy chips");
-		typeof(T).GetField("sprTxtLoading").SetValue(screen, loading);
-		typeof(T).GetField("buttonSkip").SetValue(screen, skip.gameObject);
-		typeof(T).GetField("sprTxtButtonSkip").SetValue(screen, skip.GetComponentInChildren<SpriteText>());
-		typeof(T).GetField("buttonBuy").SetValue(screen, buy.gameObject);
-		typeof(T).GetField("tutorialsGOPrefabs").SetValue(screen, new GameObject[0]);
+		screen.sprTxtLoading = loading;
+		screen.buttonSkip = skip.gameObject;
+		screen.sprTxtButtonSkip = skip.GetComponentInChildren<SpriteText>();
+		screen.buttonBuy = Button("BuyButton", go.transform, screen, "BuyButtonHasBeenHit", "BUY", "Buy chips").gameObject;
+		screen.tutorialsGOPrefabs = new GameObject[0];
 		return go;
 	}
 

@@ -958,6 +958,7 @@ public class CardsManager : MonoBehaviour
                 // animation at once to block repeated presses.
                 creditsBet += betValues[betValueIndex];
                 CreditsManager.manager.credits -= betValues[betValueIndex];
+                InAppPurchaseTracking.manager.TrackInAppSpend("bet", betValues[betValueIndex]);
                 SetBankMoney();
                 GameManager.manager.step = GameManager.STEP.animation;
 
@@ -977,6 +978,7 @@ public class CardsManager : MonoBehaviour
 
                 creditsBet += betValues[betValueIndex];
                 CreditsManager.manager.credits -= betValues[betValueIndex];
+                InAppPurchaseTracking.manager.TrackInAppSpend("bet", betValues[betValueIndex]);
                 SetBankMoney();
                 GameManager.manager.step = GameManager.STEP.animation;
 

@@ -294,13 +294,13 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Tracking_signs_the_7777_win_with_md5()
+	public void Tracking_sends_each_bet_spent_signed_with_md5()
 	{
-		using World w = new World().Start();
-		InAppPurchaseTracking.manager.TrackInAppWin("7777game", 5000);
+		using World w = new World().StartGame();
+		w.Tap("DealButton");
 		string udid = SystemInfo.deviceUniqueIdentifier;
-		string signature = InAppPurchaseTracking.manager.getMd5Hash("local-signing-key", udid + "_7777game_5000");
-		w.RunUntil(() => World.Requested("/track?action=win&pf=ANDROID&game=videopoker&v=1.0&pf2=ANDROID&game2=videopoker&v2=1.0&lang=EN&udid=" + udid + "&item=7777game&c=5000&sig=" + signature));
+		string signature = InAppPurchaseTracking.manager.getMd5Hash("local-signing-key", udid + "_bet_1");
+		w.RunUntil(() => World.Requested("/track?action=spend&pf=ANDROID&game=videopoker&v=1.0&pf2=ANDROID&game2=videopoker&v2=1.0&lang=EN&udid=" + udid + "&item=bet&c=1&sig=" + signature));
 	}
 
 	[Theory]

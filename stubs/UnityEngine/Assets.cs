@@ -177,7 +177,6 @@ namespace UnityEngine
 
 		public IEnumerator GetEnumerator() { return States.Values.ToList().GetEnumerator(); }
 		public AnimationState this[string name] { get { AnimationState s; return States.TryGetValue(name, out s) ? s : null; } }
-		public bool isPlaying { get { return States.Values.Any(s => s.enabled); } }
 		public void AddClip(AnimationClip c, string newName) { clips.Add(c); }
 		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
 

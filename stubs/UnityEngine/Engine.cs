@@ -34,7 +34,6 @@ namespace UnityEngine
 		internal static string guiClick;
 
 		public static void RegisterLevel(int level, Action build) { levels[level] = build; }
-		public static IEnumerable<int> Levels { get { return levels.Keys; } }
 
 		public static void MarkPrefab(GameObject go)
 		{
@@ -337,12 +336,6 @@ namespace UnityEngine
 				DestroyNow(d.Key);
 			}
 			if (pendingLevel >= 0) LoadPendingLevel();
-		}
-
-		/// <summary>Runs frames for a span of game time.</summary>
-		public static void Run(float seconds)
-		{
-			for (float t = 0; t < seconds; t += frameStep) Frame();
 		}
 	}
 }

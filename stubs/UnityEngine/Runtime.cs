@@ -151,15 +151,12 @@ namespace UnityEngine
 		volatile bool done;
 		byte[] data = new byte[0];
 
-		public string url { get; private set; }
 		public string error { get; private set; }
 		public bool isDone { get { return done; } }
-		public byte[] bytes { get { return data; } }
 		public string text { get { return Encoding.UTF8.GetString(data); } }
 
 		public WWW(string url)
 		{
-			this.url = url;
 			Task.Run(async () =>
 			{
 				try
