@@ -200,6 +200,7 @@ public static class Scenes
 		tracking.formatStringParametersBuyRequest = tracking.formatStringParametersSpendRequest = tracking.formatStringParametersWinRequest =
 			CommonParameters + "&udid={7}&item={8}&c={9}&sig={10}";
 
+		AdManager.baseURL = ServerUrl + "/ads/";
 		GameObject ads = Go("AdManager");
 		AdManager adManager = Add<AdManager>(ads);
 		adManager.applicationNameOnServer = GameName;

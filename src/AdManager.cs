@@ -6,7 +6,7 @@ using System.Xml;
 
 public class AdManager : MonoBehaviour_CustomBase
 {
-	public const string baseURL = "http://www.adserver.example/ads/";
+	public static string baseURL = "http://www.adserver.example/ads/";
 	protected const string REQUEST_ACTION_AD_PROVIDERS	= "ADNETWORKS";
 	protected const string REQUEST_ACTION_AD			= "PUB";
 	protected const string REQUEST_ACTION_CLICK_TRACK	= "CLICK";

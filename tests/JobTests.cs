@@ -275,17 +275,39 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Ads_fall_back_to_the_default_provider_whose_failure_marks_the_ad_system_failed()
+	public void Ads_show_on_the_ad_loading_screen_through_the_cascade_read_from_the_ad_server()
 	{
-		using World w = new World().Start();
-		int failures = 0;
-		AdManager.manager.OnAdDisplayFail += () => failures++;
-		Assert.Equal(AdManager.AdProviderType.TORSALIX, AdManager.manager.currentProviderType);
-		Assert.IsType<TorsalixAdProvider>(AdManager.manager.GetCurrentAdProvider());
+		using World w = new World();
+		World.Reply("/ads/ADNETWORKS", "<Adnetworks><Adnetwork>TORSALIX</Adnetwork></Adnetworks>");
+		World.Reply("/ads/PUB", "$BASE/ads/ad.png");
+		lock (World.Replies) World.Replies["/ads/ad.png"] = new Texture2D(4, 3).EncodeToPNG();
+		w.Start();
+		int successes = 0, done = 0;
+		AdManager.manager.OnAdDisplaySuccess += () => successes++;
+		AdManager.manager.OnAdDisplayDone += () => done++;
 		PlayerPrefs.SetInt(Menu.TUTORIAL_ALREADY_DISPLAYED, 1);
 		w.Tap("PlayButton");
-		w.RunUntil(() => LoadingScreen.manager);
-		w.RunUntil(() => failures == 1, 30);
+		w.RunUntil(() => done == 1);
+		Assert.Equal(1, successes);
+		Assert.Equal(new[] { AdManager.AdProviderType.TORSALIX }, AdManager.manager.adProviderCascade);
+		Assert.False(AdManager.manager.isDefaultAdProvider);
+		Assert.True(World.Requested("/ads/?Action=ADNETWORKS&Sid=videopoker"));
+		Assert.True(World.Requested("/ads/?Action=PUB&Sid=videopoker"));
+		Assert.Contains("ad: " + Scenes.ServerUrl + "/ads/ad.png (4x3)", Engine.Shown);
+		Assert.Equal(LoadingScreen.manager.GetComponentInChildren<Ad>(), AdManager.manager.lastAdRequestFrom);
+	}
+
+	[Fact]
+	public void Ads_with_no_server_fall_back_to_the_default_provider_whose_failure_marks_the_ad_system_failed()
+	{
+		using World w = new World(server: false).Start();
+		int failures = 0;
+		AdManager.manager.OnAdDisplayFail += () => failures++;
+		PlayerPrefs.SetInt(Menu.TUTORIAL_ALREADY_DISPLAYED, 1);
+		w.Tap("PlayButton");
+		w.RunUntil(() => failures == 1);
+		Assert.Empty(AdManager.manager.adProviderCascade);
+		Assert.IsType<TorsalixAdProvider>(AdManager.manager.GetCurrentAdProvider());
 		Assert.Contains(Engine.Shown, s => s.StartsWith("ad: request failed"));
 		w.Tap("BuyButton");
 		Assert.Contains("Chips1 \"1000 chips\"", w.Screen);

@@ -190,15 +190,10 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void No_ads_after_a_purchase_and_a_provider_success_reaches_the_ad_listeners()
+	public void No_ads_after_a_purchase()
 	{
 		using World w = new World(server: false).Start();
-		w.RunUntil(() => AdManager.manager.adProvider_TorsaLix != null);
-		int successes = 0, done = 0;
-		AdManager.manager.OnAdDisplaySuccess += () => successes++;
-		AdManager.manager.OnAdDisplayDone += () => done++;
-		AdManager.manager.AdDisplaySuccess(AdManager.AdProviderType.TORSALIX);
-		Assert.Equal(1, successes);
+		int done = 0;
 		AdManager.manager.NoMorePubs();
 		PlayerPrefs.SetInt(Menu.TUTORIAL_ALREADY_DISPLAYED, 1);
 		w.Tap("PlayButton");

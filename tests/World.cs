@@ -35,7 +35,8 @@ public sealed class World : IDisposable
 				HttpListenerContext context = listener.GetContext();
 				byte[] body;
 				lock (Requests) Requests.Add(context.Request.Url.PathAndQuery);
-				lock (Replies) Replies.TryGetValue(context.Request.Url.AbsolutePath, out body);
+				// The ad server's reply is chosen by its Action parameter, as the server stand-in does.
+				lock (Replies) Replies.TryGetValue(context.Request.Url.AbsolutePath + context.Request.QueryString["Action"], out body);
 				context.Response.StatusCode = body == null ? 404 : 200;
 				context.Response.OutputStream.Write(body ?? new byte[0]);
 				context.Response.Close();

@@ -1,6 +1,6 @@
 // Plain stand-in for the default ad network (TORSALIX): it registers with AdManager as its default
-// provider, fetches the ad from AdManager's own request URL, shows it on the host's screen and
-// reports success, failure and done back to AdManager. Built with the host, as it needs the game's
+// provider, fetches the ad from AdManager's own request URL and then its picture, shows it on the
+// host's screen and reports success, failure and done back to AdManager. Built with the host, as it needs the game's
 // AdManager and IAdProvider.
 using System.Collections;
 using UnityEngine;
@@ -26,10 +26,18 @@ public class TorsalixAdProvider : MonoBehaviour, IAdProvider
 	{
 		WWW www = new WWW(url);
 		yield return www;
-		if (string.IsNullOrEmpty(www.error) && !string.IsNullOrEmpty(www.text))
+		// The answer (Fmt=Pix_URL) is the URL of the ad's picture.
+		string pictureUrl = www.text.Trim();
+		if (string.IsNullOrEmpty(www.error))
 		{
-			shownAd = www.text;
-			Engine.Show("ad: " + www.text);
+			www = new WWW(pictureUrl);
+			yield return www;
+		}
+		Texture2D picture = new Texture2D(1, 1);
+		if (string.IsNullOrEmpty(www.error) && picture.LoadImage(www.bytes))
+		{
+			shownAd = pictureUrl;
+			Engine.Show("ad: " + pictureUrl + " (" + picture.width + "x" + picture.height + ")");
 			AdManager.manager.AdDisplaySuccess(AdManager.AdProviderType.TORSALIX);
 			AdManager.manager.AdDisplayDone(AdManager.AdProviderType.TORSALIX);
 		}

@@ -154,6 +154,7 @@ namespace UnityEngine
 		public string error { get; private set; }
 		public bool isDone { get { return done; } }
 		public string text { get { return Encoding.UTF8.GetString(data); } }
+		public byte[] bytes { get { return data; } }
 
 		public WWW(string url)
 		{
