@@ -1,7 +1,7 @@
 // Plain stand-in for the default ad network (TORSALIX): it registers with AdManager as its default
 // provider, fetches the ad from AdManager's own request URL and then its picture, shows it on the
-// host's screen and reports success, failure and done back to AdManager. Built with the host, as it needs the game's
-// AdManager and IAdProvider.
+// host's screen and reports success, failure and done back to AdManager. Built with the host, as it
+// needs the game's AdManager and IAdProvider.
 using System.Collections;
 using UnityEngine;
 
