@@ -354,7 +354,7 @@ public class AdManager : MonoBehaviour_CustomBase
 					/////////////////////////////////////////////////////////////////////////////////
 					XmlDocument 	xmlDoc = new XmlDocument();
 					xmlDoc.XmlResolver = null;
-					xmlDoc.LoadXml(wwwMain.text);
+					try { xmlDoc.LoadXml(wwwMain.text); } catch(XmlException) { xmlDoc = null; }
 					
 					if(xmlDoc != null)
 					{
@@ -659,6 +659,8 @@ public class AdManager : MonoBehaviour_CustomBase
 			else
 			{
 				DebugLog("Ad provider " + currentProviderType + " failed at Time.realtimeSinceStartup : " + Time.realtimeSinceStartup, null, DebugType.LOG);
+				
+				adProviderIndex++;
 			}
 			
 			if(OnAdDisplayFail != null)

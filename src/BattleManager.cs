@@ -75,7 +75,7 @@ public class BattleManager : MonoBehaviour
 		listHiddenCards.Clear();
 		if(visibleCard)
 		{
-			Destroy(visibleCard.gameObject);
+			Destroy(visibleCard.transform.parent.gameObject);
 		}
 
 		//4 hidden card

@@ -744,7 +744,7 @@ public class CardsManager : MonoBehaviour
             DisplayMessage((LANG.manager ? LANG.TEXT("DOUBLE_TO_WIN") : "Double pour gagner") + " " + gain * 2, false);
 
             // Held winning cards are lifted to stand out, unless the whole hand is held.
-            if (listHoldCards.Count < 5) foreach (Card card in listHoldCards) card.transform.parent.Translate(card.transform.parent.TransformDirection(Vector3.up) * 0.5f);
+            if (listHoldCards.Count < 5) foreach (Card card in listHoldCards) card.transform.parent.Translate(Vector3.up * 0.5f);
 
             if (hand >= HAND.fourOfAKind) HostessManager.manager.AddEvent(HostessManager.EVENTTYPE.HAND2_WIN_BIGHAND, Time.time);
 

@@ -144,8 +144,8 @@ public class CatalogManager : MonoBehaviour
 			if (catalog[i].texture.width == 1) {
 				string[] spl = catalog[i].urlPix.Split('/');
 				// The file name is the last URL segment up to its first dot, saved as .png. For
-				// example, .../game.v2.jpg gives game.png. A segment without a dot throws here.
-				string name = spl[spl.Length-1].Substring(0, spl[spl.Length-1].IndexOf('.'));
+				// example, .../game.v2.jpg gives game.png, and .../game gives game.png.
+				string name = spl[spl.Length-1].Split('.')[0];
 				StartCoroutine(LoadTextureFromFile("file://" + docsFolder + "/" + name + ".png", i));
 			}
 		}
@@ -161,18 +161,18 @@ public class CatalogManager : MonoBehaviour
 	public void BuildCatalog() {
 		Debug.Log("BuildCatalog ");
 		
-		// If any of the four keys is missing, nothing was ever saved and the catalogue is left as
-		// it was.
-		if (!PlayerPrefs.HasKey("CATALOG_NAMES") || !PlayerPrefs.HasKey("CATALOG_URLSPIX") || !PlayerPrefs.HasKey("CATALOG_URLSMARKET") || !PlayerPrefs.HasKey("CATALOG_DESCRIPTIONS")) return;
+		// If any of the four keys is missing, nothing was ever saved, and empty names mean an empty
+		// catalogue: either way the catalogue is left as it was.
+		if (!PlayerPrefs.HasKey("CATALOG_NAMES") || !PlayerPrefs.HasKey("CATALOG_URLSPIX") || !PlayerPrefs.HasKey("CATALOG_URLSMARKET") || !PlayerPrefs.HasKey("CATALOG_DESCRIPTIONS") || PlayerPrefs.GetString("CATALOG_NAMES").Length == 0) return;
 		
 		string[] urlsPix = PlayerPrefs.GetString("CATALOG_URLSPIX").Split('|');
 		string[] urlsMarket = PlayerPrefs.GetString("CATALOG_URLSMARKET").Split('|');
 		string[] names = PlayerPrefs.GetString("CATALOG_NAMES").Split('|');
 		string[] descriptions = PlayerPrefs.GetString("CATALOG_DESCRIPTIONS").Split('|');
 		
-		// Compares the mean list length with the name count. For example, four lists of 3 give
-		// 12/4 = 3 and pass.
-		if ((urlsPix.Length+urlsMarket.Length+names.Length+descriptions.Length)/4 != names.Length) {
+		// Every list must hold one item per name. A '|' inside a value adds an item, so the lists
+		// no longer match and the stored catalogue is refused.
+		if (urlsPix.Length != names.Length || urlsMarket.Length != names.Length || descriptions.Length != names.Length) {
 			Debug.Log("BuildCatalog WRONG COUNT");
 			Debug.Log(PlayerPrefs.GetString("CATALOG_URLSPIX"));
 			Debug.Log(PlayerPrefs.GetString("CATALOG_URLSMARKET"));
@@ -213,7 +213,7 @@ public class CatalogManager : MonoBehaviour
 			string[] urlParts = urlsPix[i].Split('/');
 			// Must produce the same name as LoadTexturesFromFiles and FetchPicture, or cached
 			// files are never found.
-			string fileName = docsFolder + "/" + urlParts[urlParts.Length-1].Substring(0, urlParts[urlParts.Length-1].IndexOf('.')) + ".png";
+			string fileName = docsFolder + "/" + urlParts[urlParts.Length-1].Split('.')[0] + ".png";
 			if (!File.Exists(fileName)) {
 				Debug.Log(fileName + "  NOT EXISTS LOCALLY .. MUST FETCH IT FROM WEB");
 				

@@ -26,7 +26,7 @@ public class FetchPicture : MonoBehaviour {
 			byte[] png = wwwMain.texture.EncodeToPNG();
 			string[] spl = url.Split('/');
 			string path = CatalogManager.manager.appDocumentsFolder;
-			path = path + "/" + spl[spl.Length-1].Substring(0, spl[spl.Length-1].IndexOf('.')) + ".png";
+			path = path + "/" + spl[spl.Length-1].Split('.')[0] + ".png";
 			
 			
 			// FileMode.Create overwrites an existing file of the same name.

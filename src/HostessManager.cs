@@ -221,8 +221,8 @@ public class HostessManager : MonoBehaviour
 
 	private void StartIdleResponse (MediaResponse mediaResponse)
 	{
-		// A blank media name means staying silent and keeping the current step.
-		if (string.IsNullOrEmpty (mediaResponse.mediaRefName)) {
+		// No response or a blank media name means staying silent and keeping the current step.
+		if (mediaResponse == null || string.IsNullOrEmpty (mediaResponse.mediaRefName)) {
 			return;
 		}
 

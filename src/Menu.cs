@@ -190,12 +190,12 @@ public class Menu : MonoBehaviour
 
 	void InitSoundsButton()
 	{
-		// Picks translated text, else the raw key, else a generic label when neither manager
-		// exists.
-		sprTxtSound.Text = LANG.manager?LANG.TEXT(SoundsManager.manager.isSoundON? "SOUND_ON":"SOUND_OFF"):
+		// Picks translated text, else the raw key, else a generic label when there is no sound
+		// manager.
+		sprTxtSound.Text = LANG.manager&&SoundsManager.manager?LANG.TEXT(SoundsManager.manager.isSoundON? "SOUND_ON":"SOUND_OFF"):
 			SoundsManager.manager?(SoundsManager.manager.isSoundON? "SOUND_ON":"SOUND_OFF"):"SOUND";
 
-		sprTxtVoice.Text = LANG.manager?LANG.TEXT(SoundsManager.manager.isVoiceON? "VOICE_ON":"VOICE_OFF"):
+		sprTxtVoice.Text = LANG.manager&&SoundsManager.manager?LANG.TEXT(SoundsManager.manager.isVoiceON? "VOICE_ON":"VOICE_OFF"):
 			SoundsManager.manager?(SoundsManager.manager.isVoiceON? "VOICE_ON":"VOICE_OFF"):"VOICE";
 	}
 

@@ -42,6 +42,7 @@ public class ShowNormals : MonoBehaviour {
 		}
 		
 		// Index count over three gives triangles. For example, 36 indices make 12.
-		Debug.Log(name + " n Vertices: " + meshFilter.sharedMesh.vertexCount + "     n Tris: " + meshFilter.sharedMesh.triangles.Length/3);
+		Mesh mesh = (meshFilter!=null) ? meshFilter.sharedMesh : skinnedMeshRenderer.sharedMesh;
+		Debug.Log(name + " n Vertices: " + mesh.vertexCount + "     n Tris: " + mesh.triangles.Length/3);
 	}
 }

@@ -208,8 +208,10 @@ public class JobTests
 		string games = "";
 		foreach (string name in new[] { "cards", "dice", "wheel" })
 		{
-			lock (World.Replies) World.Replies["/" + name + ".png"] = new Texture2D(3, 2).EncodeToPNG();
-			games += "<GAME FriendlyName=\"" + name + "\" UrlPicture=\"$BASE/" + name + ".png\" UrlMarket=\"market://" + name + "\" Description=\"Play " + name + "\"/>";
+			// The wheel's picture address has no extension.
+			string picture = "/" + name + (name == "wheel" ? "" : ".png");
+			lock (World.Replies) World.Replies[picture] = new Texture2D(3, 2).EncodeToPNG();
+			games += "<GAME FriendlyName=\"" + name + "\" UrlPicture=\"$BASE" + picture + "\" UrlMarket=\"market://" + name + "\" Description=\"Play " + name + "\"/>";
 		}
 		World.Reply("/catalog.xml", "<GARLEZO>" + games + "</GARLEZO>");
 		World.Reply("/garlezo.xml", "<GARLEZO><ACTIVE>1</ACTIVE><URL>https://garlezo.example/</URL></GARLEZO>");
@@ -295,6 +297,13 @@ public class JobTests
 		Assert.True(World.Requested("/ads/?Action=PUB&Sid=videopoker"));
 		Assert.Contains("ad: " + Scenes.ServerUrl + "/ads/ad.png (4x3)", Engine.Shown);
 		Assert.Equal(LoadingScreen.manager.GetComponentInChildren<Ad>(), AdManager.manager.lastAdRequestFrom);
+		// When the cascade's network fails, the next interstitial goes to the default provider.
+		lock (World.Replies) World.Replies.Remove("/ads/PUB");
+		int failures = 0;
+		AdManager.manager.OnAdDisplayFail += () => failures++;
+		AdManager.manager.DisplayInterstitialAd(AdManager.manager.lastAdRequestFrom);
+		w.RunUntil(() => failures == 1);
+		Assert.True(AdManager.manager.isDefaultAdProvider);
 	}
 
 	[Fact]
@@ -415,6 +424,10 @@ public class JobTests
 		w.Run(0.5f);
 		Assert.Contains("sounds: voice_win", w.Screen);
 		Assert.True(Debug.raysDrawn > 0);
+		GameObject skinned = new GameObject("SkinnedNormals");
+		skinned.AddComponent<SkinnedMeshRenderer>().sharedMesh = GameObject.Find("NormalsCube").GetComponent<MeshFilter>().sharedMesh;
+		skinned.AddComponent<ShowNormals>();
+		w.Run(0.1f);
 		Transform ball = GameObject.Find("Ball").transform;
 		Assert.Equal((ball.position - ball.forward * 0.8f - Vector3.forward * 2.2f).x, GameObject.Find("BallCamera").transform.position.x, 3);
 		Assert.Contains("\"Game over\"", w.Screen);

@@ -71,6 +71,7 @@ public class RuleTests
 		using World w = new World(server: false).StartGame();
 		int credits = CreditsManager.manager.credits;
 		Card[] battle = w.DoubleAFlush();
+		int objects = GameObject.Find("BattlePopup").transform.childCount;
 		battle[0].logCard.value = picked;
 		battle[4].logCard.value = Card.CARDVALUE.sept;
 		w.Tap("Card", 1);
@@ -81,6 +82,7 @@ public class RuleTests
 		{
 			Assert.Equal(new[] { "back", "back", "back", "back" }, GameObject.Find("BattlePopup").GetComponentsInChildren<Card>().Take(4).Select(Host.CardFace));
 			Assert.Equal(7, GameObject.Find("BattlePopup").GetComponent<BattleManager>().initGain);
+			Assert.Equal(objects, GameObject.Find("BattlePopup").transform.childCount);
 		}
 		else
 		{
@@ -127,10 +129,12 @@ public class RuleTests
 		w.RunUntil(() => World.Requested("/catalog.xml"));
 		w.Run(0.5f);
 		Assert.False(PlayerPrefs.HasKey("CATALOG_NAMES"));
+		World.Call(CatalogManager.manager, "FeedCatalog", "<GARLEZO></GARLEZO>");
+		Assert.False(CatalogManager.manager.canDisplayCatalog);
 		PlayerPrefs.SetString("CATALOG_NAMES", "a|b");
 		PlayerPrefs.SetString("CATALOG_URLSPIX", "a.png|b.png");
 		PlayerPrefs.SetString("CATALOG_URLSMARKET", "ma|mb");
-		PlayerPrefs.SetString("CATALOG_DESCRIPTIONS", "only one");
+		PlayerPrefs.SetString("CATALOG_DESCRIPTIONS", "da|db with a | pipe");
 		CatalogManager.manager.BuildCatalog();
 		Assert.False(CatalogManager.manager.canDisplayCatalog);
 		PlayerPrefs.SetString("CATALOG_DESCRIPTIONS", "da|db");
@@ -150,6 +154,8 @@ public class RuleTests
 		Assert.Equal("7", root["ITEM"].Attributes["id"]);
 		Assert.Equal("hello", root["NOTE"].Text);
 		Assert.Equal("en", root["NOTE"].Attributes["lang"]);
+		document.LoadXml("<LIST>" + string.Concat(Enumerable.Repeat("<I/>", 1000)) + "</LIST>");
+		Assert.Equal(1000, document["LIST"].ChildNodes.Count);
 	}
 
 	[Fact]

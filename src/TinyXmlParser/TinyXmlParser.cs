@@ -28,6 +28,7 @@ namespace TinyXmlParser
 	        {        
 	            XmlNode node = new XmlNode();
 	            xmlString = DetectNodeAndGetAttributes(xmlString, ref node);
+	            limitDepth--;
 
 	            ChildNodes.Add(node);
 	        }
@@ -35,8 +36,8 @@ namespace TinyXmlParser
 	    
 	    private string DetectNodeAndGetAttributes(string xmlString, ref XmlNode node)
 	    {
-	    	// Counts calls on this document without reset. The 1000th call returns empty, ending
-	    	// the loop that made it.
+	    	// Counts the nesting depth: each caller takes its call off once it returns. A call at
+	    	// depth 1000 returns empty, ending the loop that made it.
 	    	if (++limitDepth == 1000) return string.Empty;
 	    	
 	        int iOpenBracket = xmlString.IndexOf("<");
@@ -114,9 +115,9 @@ namespace TinyXmlParser
 					int iCloseTag = xmlString.IndexOf(closeTag);
 					
 					string text = xmlString.Substring(iCloseBracket + 1, iCloseTag - iCloseBracket - 1);
-					text.Trim();
+					text = text.Trim();
 
-					// Text holds the raw inner content, child tags included.
+					// Text holds the trimmed inner content, child tags included.
 					node.Text = text;
 
 					// Children are taken one at a time until no '<' remains. Text between them is
@@ -125,6 +126,7 @@ namespace TinyXmlParser
 					{
 						XmlNode childNode = new XmlNode();
 						text = DetectNodeAndGetAttributes(text, ref childNode);
+						limitDepth--;
 
 						node.ChildNodes.Add(childNode);
 					}
